@@ -7,7 +7,7 @@ using static UnityEngine.Engine;
 using static UnityEngine.GameObject;
 using static UnityEngine.SceneManagement.SceneManager;
 
-// The host's part: the level, key presses, contacts and frames; Main plays it.
+// The host's part: the level, key presses, contacts and frames.
 public static class Host {
 	public static void Build () {
 		var player = Make ("Player", 0, 1, -4);
@@ -71,14 +71,13 @@ public static class Host {
 		Shoot ();
 		Frame ();
 		Shoot ();
-		WriteLine ($"1. Fire1 twice: {Shots}; tip faces {Get<Gun> ("Gun").tip.forward}");
+		WriteLine ($"1. Fire1 twice: {Shots}");
 		Land ("Floor");
 		WriteLine ($"2. Light at {Lamp}");
-		Frame ();
-		WriteLine ($"3. Then {Get<Light> ("Light").intensity:F2}; bullet gone in {Until (() => Find ("Bullet") == null)} frames, light {Until (() => Find ("Light") == null)} later; Fire1: {Shoot ().name}");
+		WriteLine ($"3. Bullet gone in {Until (() => Find ("Bullet") == null)} frames, light {Until (() => Find ("Light") == null)} later; Fire1: {Shoot ().name}");
 		Land ("Table");
 		Send ("OnTriggerEnter", "Light", Enemies);
-		Write ($"4. Light at {At ("Light")}, player at {At ("Player")}; patrolling z:");
+		Write ($"4. Light at {At ("Light")}; patrolling z:");
 		for (var frame = 0; frame < 100; frame += 4) {
 			Lit (4, Enemies);
 			Write ($" {At ("Patrolling").z:F1}");
@@ -131,10 +130,8 @@ public static class Host {
 	}
 
 	public static void Lit (int frames, params string[] enemies) {
-		for (var frame = 0; frame < frames; frame++) {
-			Send ("OnTriggerStay", "Light", enemies);
-			Frame ();
-		}
+		for (var frame = 0; frame < frames; frame++)
+			Frame (() => Send ("OnTriggerStay", "Light", enemies));
 	}
 
 	public static int Until (Func<bool> done) {

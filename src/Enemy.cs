@@ -37,6 +37,10 @@ public class Enemy : MonoBehaviour {
 		transform.FindChild ("Spotlight").gameObject.SetActive (spotlightActive);
 	}
 
+	void FixedUpdate() {
+		canMove = false;
+	}
+
 	void Update() {
 		//When player dies in front of enemy, pressing R or the joystick button restarts
 		//This only works since the time is stopped and only continues after the death game over message
@@ -60,18 +64,15 @@ public class Enemy : MonoBehaviour {
 					}
 				}
 			}
-			canMove = false;
 		} else if (type == EnemyType.Seeking){
 			if (targetTransform != null && canMove && !playerInteraction) {
 				follow ();
 			}
-			canMove = false;
 		}
 		else{
 			if (canMove && !playerInteraction){
 				navigate();
 			}
-			canMove = false;
 		}
 	}
 

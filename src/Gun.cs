@@ -23,7 +23,7 @@ public class Gun : MonoBehaviour {
 		//else read input
 		if (SceneManager.GetActiveScene().name == "scene3") {
 			input = false;
-		} else if (Input.GetButtonDown("Fire1")) {
+		} else if (Input.GetButtonDown("Fire1") && shotAvailable) {
 			input = true;
 		}
 		//if true, make a shot and disable shooting

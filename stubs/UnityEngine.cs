@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine: what src/ calls, and the host's Engine.Frame, Input.Press and GameObject.all.
+// A plain stand-in for the Unity engine, written from what src/ and the host call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,11 +16,9 @@ namespace UnityEngine {
 		public override string ToString () => $"({x:F2}, {y:F2}, {z:F2})";
 	}
 
-	// Only the way it faces: the scripts turn things and read forward.
 	public record struct Quaternion (Vector3 forward) {
-		public static Quaternion identity => new (new Vector3 (0, 0, 1));
 		public static Quaternion LookRotation (Vector3 direction) => new (direction.normalized);
-		public static Quaternion Slerp (Quaternion a, Quaternion b, float t) => LookRotation (a.forward + (b.forward - a.forward) * Mathf.Lerp (0, 1, t));
+		public static Quaternion Slerp (Quaternion a, Quaternion b, float t) => LookRotation (a.forward + (b.forward - a.forward) * t);
 	}
 
 	public static class Mathf {
@@ -29,7 +27,7 @@ namespace UnityEngine {
 
 	public static class Time {
 		public static float fixedDeltaTime = 0.02f, timeScale = 1, time;
-		public static float deltaTime => fixedDeltaTime * timeScale;
+		public static float deltaTime => 0.02f * timeScale;
 	}
 
 	public enum KeyCode { R, Joystick1Button7 }
@@ -98,7 +96,7 @@ namespace UnityEngine {
 
 	public class Transform : Component {
 		public Vector3 position;
-		public Quaternion rotation = Quaternion.identity;
+		public Quaternion rotation;
 		public Transform parent;
 		public Vector3 forward => rotation.forward;
 		internal List<Transform> children => GameObject.all.Select (o => o.transform).Where (t => t.parent == this).ToList ();
@@ -135,7 +133,7 @@ namespace UnityEngine {
 
 	public class Rigidbody : Component {
 		public Vector3 velocity;
-		public void AddForce (Vector3 force) => velocity += force * Time.fixedDeltaTime;
+		public void AddForce (Vector3 force) => velocity += force;
 	}
 
 	public class CharacterController : Collider {
@@ -145,12 +143,15 @@ namespace UnityEngine {
 	public static class Engine {
 		internal static List<IEnumerator> routines = new ();
 		static HashSet<MonoBehaviour> started = new ();
+		static float steps;
 
-		public static void Frame () {
+		public static void Frame (Action contacts = null) {
 			Time.time += Time.deltaTime;
 			Scripts ().Where (started.Add).ToList ().ForEach (s => s.Call ("Start"));
-			if (Time.timeScale > 0)
+			for (; steps < Time.time; steps += Time.fixedDeltaTime) {
 				Scripts ().ForEach (s => s.Call ("FixedUpdate"));
+				contacts?.Invoke ();
+			}
 			Scripts ().ForEach (s => s.Call ("Update"));
 			routines.RemoveAll (routine => !(routine.Current is WaitForSeconds wait && Time.time < wait.until) && !routine.MoveNext ());
 			Input.down.Clear ();

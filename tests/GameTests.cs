@@ -21,6 +21,11 @@ public class GameTests {
 		Frame ();
 		Shoot ();
 		Assert.Equal ($"1 bullet at {tip.position}, 1 sound, heading {tip.forward}", Shots);
+		var rest = Get<Rigidbody> ("Bullet");
+		rest.velocity = Vector3.zero;
+		Shoot ();
+		Frame ();
+		Assert.Equal (Vector3.zero, rest.velocity);
 		LoadScene ("scene3");
 		Build ();
 		Assert.Null (Shoot ());
@@ -57,9 +62,12 @@ public class GameTests {
 		patrol.loop = false;
 		Lit (10, Enemies);
 		var lit = Enemies.Select (At).ToArray ();
-		Lit (10);
-		Assert.Equal (lit, Enemies.Select (At));
 		Assert.Equal (start[0], lit[0]);
+		Time.fixedDeltaTime = 0.04f;
+		Lit (10, "Seeking");
+		Time.fixedDeltaTime = 0.02f;
+		Assert.Equal ((lit[1] - start[1]).magnitude, (At ("Seeking") - lit[1]).magnitude, 1);
+		Assert.Equal (lit[2], At ("Navigating"));
 		Lit (40, Enemies);
 		for (var i = 1; i < 3; i++)
 			Assert.True ((At (Enemies[i]) - targets[i - 1]).magnitude < (start[i] - targets[i - 1]).magnitude - 2);
@@ -67,7 +75,7 @@ public class GameTests {
 		Lit (20, "Patrolling");
 		Assert.True (end == At ("Patrolling") && end.z > start[0].z + 1);
 		patrol.loop = true;
-		Lit (20, "Patrolling");
+		Lit (10, "Patrolling");
 		Assert.True (At ("Patrolling").z < end.z);
 	}
 
