@@ -20,7 +20,7 @@ public class FootLight : MonoBehaviour {
 			//	create a fresh transform overtop
 			//	have its position made just above the floor/thing
 			//	have its rotation be also be the same
-			Transform lightSource = (Transform)Instantiate (lightObj, new Vector3 (transform.position.x, other.transform.position.y + 1, transform.position.z), transform.rotation);
+			Transform lightSource = Instantiate (lightObj, new Vector3 (transform.position.x, other.transform.position.y + 1, transform.position.z), transform.rotation);
 			lightSource.GetComponent<Light> ().intensity = 8f;
 			lightSource.GetComponent<Light> ().range = lightRange;
 		}

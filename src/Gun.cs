@@ -29,9 +29,9 @@ public class Gun : MonoBehaviour {
 		//if true, make a shot and disable shooting
 		if (input && shotAvailable) {
 			shotAvailable = false;
-			clone = (Transform) Instantiate(bullet, tip.transform.position, tip.transform.rotation);
+			clone = Instantiate(bullet, tip.transform.position, tip.transform.rotation);
 			GetComponent<AudioSource>().Play();
-			rb = (Rigidbody) clone.GetComponent<Rigidbody> ();
+			rb = clone.GetComponent<Rigidbody> ();
 		}
 	}
 
